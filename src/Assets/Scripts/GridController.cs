@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GridController : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+
+
+}
