@@ -126,7 +126,7 @@ public class Initialize : MonoBehaviour
                 mapInitialCalories = mapInitialCalories + calories;
                 GridCell newGridCell = new GridCell
                 {
-                    ID = x + gridSizeX * z,
+                    ID = x * gridSizeZ + z,
                     XGridPos = x,
                     ZGridPos = z,
                     TemperatureAir = Random.Range(18, 22),
@@ -268,8 +268,8 @@ public class GridCell
     public float TemperatureAir { get; set; }
     public float HumidityAir { get; set; }
     public bool IsOnFire { get; set; }
-    public float XGridPos { get; set; }
-    public float ZGridPos { get; set; }
+    public int XGridPos { get; set; }
+    public int ZGridPos { get; set; }
 
     public int ObjectType { get; set; }
     public int ID { get; set; }

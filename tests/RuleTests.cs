@@ -1,0 +1,112 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// the rules the jobs rest on: the map file, the fire, the game-over reasons and the overlay colours
+public class RuleTests : Game
+{
+    [Fact]
+    public void MapFileGivesSizesTypesAndCounts()
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, "3,2\r\n1,3\r\n3,3\r\n1,1\r\n");
+        Program.Open(path);
+        Run("click btnStartGame");
+        File.Delete(path);
+        Assert.Equal((3, 2), (Initialize.gridSizeX, Initialize.gridSizeZ));
+        Assert.Equal(new[] { 1, 3, 3, 3, 1, 1 }, Cells.Select(c => c.ObjectType));
+        Assert.Equal(3, Initialize.mapInitialTreeCount);
+        Assert.Equal(3 * 4500 + 3 * 50, Initialize.mapInitialCalories);
+    }
+
+    [Fact]
+    public void FireCatchesOnlyNextToFire()
+    {
+        Run("click btnStartGame");
+        SetFires(c => c.XGridPos % 2 == 0 && c.XGridPos <= 6);
+        Step();
+        Assert.Contains(Cells, c => c.XGridPos % 2 == 1 && c.XGridPos <= 7 && c.IsOnFire);
+        Assert.DoesNotContain(Cells, c => c.XGridPos >= 8 && c.IsOnFire);
+    }
+
+    [Fact]
+    public void BurningCellLosesItsCaloriesAndGoesOutAtZero()
+    {
+        Run("click btnStartGame");
+        SetFires(c => true);
+        Cells[0].Calories = Simulation.calorieBurnRate;
+        Step();
+        Assert.True(Cells[0].IsOnFire);
+        Assert.Equal(0, Cells[0].Calories);
+        Step();
+        Assert.False(Cells[0].IsOnFire);
+        Step();
+        Assert.False(Cells[0].IsOnFire);
+        Assert.False(ParticlesPlay(0));
+    }
+
+    [Fact]
+    public void AirTemperatureRisesOnFireAndAveragesElsewhere()
+    {
+        Run("click btnStartGame");
+        int sizeZ = Initialize.gridSizeZ, burning = 2 * sizeZ + 2, calm = 8 * sizeZ + 5;
+        SetFires(c => c == Cells[burning]);
+        float[] air = Cells.Select(c => c.TemperatureAir).ToArray();
+        Step();
+        Assert.Equal(800f, Cells[burning].TemperatureObject);
+        Assert.Equal(800f - (800f - air[burning]) / 2, Cells[burning].TemperatureAir, 3);
+        float around = new[] { -sizeZ, 0, sizeZ }.SelectMany(row => new[] { -1, 0, 1 }, (row, z) => air[calm + row + z]).Sum() / 9;
+        Assert.Equal(around, Cells[calm].TemperatureAir, 3);
+    }
+
+    [Fact]
+    public void TimeRunningOutEndsTheGame()
+    {
+        Run("slide sldSimulationSpeed 10", "click btnStartGame", "wait 181.5");
+        Assert.Equal("Tiden løb ud!", Text("gameOverText"));
+        Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
+    }
+
+    [Fact]
+    public void NoTreeLeftEndsTheGame()
+    {
+        Run("click btnStartGame");
+        SetFires(c => true);
+        Step();
+        Assert.Equal("Ingen levende træer tilbage!", Text("gameOverText"));
+        Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
+    }
+
+    [Fact]
+    public void NoFireLeftEndsTheGame()
+    {
+        Run("click btnStartGame");
+        SetFires(c => false);
+        Step();
+        Assert.Equal("Der er ikke flere ildebrande tilbage!", Text("gameOverText"));
+        Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
+    }
+
+    [Fact]
+    public void OverlayColoursFollowEachModesReading()
+    {
+        Run("click btnStartGame", "key Alpha1");
+        Step();
+        AssertColours(initialize => initialize.calorieColors, c => c.Calories / Initialize.maxCalories);
+        Run("key Alpha2");
+        Assert.Equal("TemperatureAir", Text("txtOverviewMode"));
+        Step();
+        AssertColours(initialize => initialize.heatColors, c => c.TemperatureAir / Initialize.maxTemperatureAir);
+        Run("key Alpha4");
+        Assert.Equal("TemperatureObject", Text("txtOverviewMode"));
+        Step();
+        AssertColours(initialize => initialize.heatColors, c => c.TemperatureObject / Initialize.maxTemperatureAir);
+    }
+
+    static void AssertColours(System.Func<Initialize, Color[]> scale, System.Func<GridCell, float> share)
+    {
+        Color[] colours = scale(Initialize);
+        Assert.All(Enumerable.Range(0, Cells.Count), i => Assert.Equal(colours[(int)(share(Cells[i]) * colours.Length)], Initialize.gridCubeList[i].StateCube.GetComponent<Renderer>().material.color));
+    }
+}
