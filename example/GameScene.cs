@@ -23,9 +23,9 @@ public static class GameScene
         startUp.btnQuitGame = Add<Button>("btnQuitGame", menu);
         startUp.numberOfFiresVar = Add<TextMeshProUGUI>("numberOfFiresVar", menu);
         startUp.simulationSpeedVar = Add<TextMeshProUGUI>("simulationSpeedVar", menu);
-        Slider numberOfFires = Slider("sldNumberOfFires", menu, 1, 20, 3, startUp.numberOfFiresVar);
+        Slider numberOfFires = AddSlider("sldNumberOfFires", menu, 1, 20, 3, startUp.numberOfFiresVar);
         numberOfFires.onValueChanged.AddListener(value => startUp.UpdateNumberOfFires(numberOfFires));
-        Slider simulationSpeed = Slider("sldSimulationSpeed", menu, 1, 10, 1, startUp.simulationSpeedVar);
+        Slider simulationSpeed = AddSlider("sldSimulationSpeed", menu, 1, 10, 1, startUp.simulationSpeedVar);
         simulationSpeed.onValueChanged.AddListener(value => startUp.UpdateSimulationSpeed(simulationSpeed));
 
         GameOver gameOver = Add<GameOver>("GameOver", null);
@@ -82,7 +82,7 @@ public static class GameScene
         return gameObject.AddComponent<T>();
     }
 
-    static Slider Slider(string name, Transform parent, float minValue, float maxValue, float value, TextMeshProUGUI shown)
+    static Slider AddSlider(string name, Transform parent, float minValue, float maxValue, float value, TextMeshProUGUI shown)
     {
         Slider slider = Add<Slider>(name, parent);
         slider.minValue = minValue;

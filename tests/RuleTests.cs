@@ -68,23 +68,15 @@ public class RuleTests : Game
         Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
     }
 
-    [Fact]
-    public void NoTreeLeftEndsTheGame()
+    [Theory]
+    [InlineData(true, "Ingen levende træer tilbage!")]
+    [InlineData(false, "Der er ikke flere ildebrande tilbage!")]
+    public void NoTreeOrNoFireLeftEndsTheGame(bool everyCellBurns, string reason)
     {
         Run("click btnStartGame");
-        SetFires(c => true);
+        SetFires(c => everyCellBurns);
         Step();
-        Assert.Equal("Ingen levende træer tilbage!", Text("gameOverText"));
-        Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
-    }
-
-    [Fact]
-    public void NoFireLeftEndsTheGame()
-    {
-        Run("click btnStartGame");
-        SetFires(c => false);
-        Step();
-        Assert.Equal("Der er ikke flere ildebrande tilbage!", Text("gameOverText"));
+        Assert.Equal(reason, Text("gameOverText"));
         Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
     }
 
