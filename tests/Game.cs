@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -46,6 +47,19 @@ public abstract class Game
     protected static bool ParticlesPlay(int cell)
     {
         return Initialize.gridObjectList[cell].Obstacle.GetComponent<ParticleSystem>().isPlaying;
+    }
+
+    // a map whose first row holds no tree or grass: an empty cell and a type 2 cell; then grass, the only spawn, and a tree
+    protected const string MapWithoutObstacles = "2,2\r\n0,2\r\n1,3\r\n";
+
+    // starts a game on a map file of these lines
+    protected static void StartGameOnMap(string lines)
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, lines);
+        Program.Open(path);
+        Run("click btnStartGame");
+        File.Delete(path);
     }
 
     protected static void SetFires(Func<GridCell, bool> onFire)

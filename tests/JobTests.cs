@@ -41,6 +41,7 @@ public class JobTests : Game
         Run("click btnStartGameDebug");
         Assert.True(Shown("debugHUD"));
         Assert.False(Shown("normalHUD"));
+        Assert.Equal("1000", Text("txtWaterVar"));
         Vector3 start = PlayerPosition;
         Run("key W 0.5");
         Assert.True(Vector3.Distance(start, PlayerPosition) > 10f);
@@ -71,6 +72,12 @@ public class JobTests : Game
         Assert.All(burning, i => Assert.Equal(Math.Max(calories[i] - Simulation.calorieBurnRate, 0), Cells[i].Calories));
         Assert.All(burning, i => Assert.True(ParticlesPlay(i)));
         Assert.Equal(intactTrees, Simulation.mapCurrentTreeCount);
+        // a cell without tree or grass burns on
+        StartGameOnMap(MapWithoutObstacles);
+        SetFires(c => c.ObjectType == 2);
+        Run("wait 1.1");
+        Assert.Equal(1, Simulation.iteration);
+        Assert.Equal(2000 - Simulation.calorieBurnRate, Cells[1].Calories);
     }
 
     [Fact]
@@ -114,6 +121,7 @@ public class JobTests : Game
     [Fact]
     public void LeftClickThrowsWaterOnTheFireAhead()
     {
+        StartUp startUp = Find<StartUp>("GameMenu");
         Run("click btnStartGame");
         SetFires(c => true);
         Initialize.gridObjectList.ForEach(o => o.Obstacle.GetComponent<ParticleSystem>().Play());
@@ -123,6 +131,22 @@ public class JobTests : Game
         Assert.False(ParticlesPlay(doused));
         Vector3 tile = Initialize.gridObjectList[doused].Obstacle.transform.position;
         Assert.True(Math.Abs(tile.x - PlayerPosition.x) < 1f && tile.z > PlayerPosition.z);
+        // no water left: nothing is thrown
+        startUp.water = 0;
+        SetFires(c => true);
+        Run("leftclick");
+        Assert.Equal(0, startUp.water);
+        Assert.All(Cells, c => Assert.True(c.IsOnFire));
+        // looking down at the state cube of a cell without tree or grass
+        StartGameOnMap(MapWithoutObstacles);
+        SetFires(c => true);
+        TextWriter console = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        Run("mouse 0 -3", "leftclick");
+        Console.SetError(console);
+        Assert.False(Cells[0].IsOnFire);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
@@ -147,6 +171,8 @@ public class JobTests : Game
         Vector3 stopped = PlayerPosition;
         Run("key W 0.5");
         Assert.Equal(stopped, PlayerPosition);
+        Run("wait 181");
+        Assert.Equal("Du afsluttede spillet", Text("gameOverText"));
     }
 
     [Fact]

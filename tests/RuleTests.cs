@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,11 +8,7 @@ public class RuleTests : Game
     [Fact]
     public void MapFileGivesSizesTypesAndCounts()
     {
-        string path = Path.GetTempFileName();
-        File.WriteAllText(path, "3,2\r\n1,3\r\n3,3\r\n1,1\r\n");
-        Program.Open(path);
-        Run("click btnStartGame");
-        File.Delete(path);
+        StartGameOnMap("3,2\r\n1,3\r\n3,3\r\n1,1\r\n");
         Assert.Equal((3, 2), (Initialize.gridSizeX, Initialize.gridSizeZ));
         Assert.Equal(new[] { 1, 3, 3, 3, 1, 1 }, Cells.Select(c => c.ObjectType));
         Assert.Equal(3, Initialize.mapInitialTreeCount);
@@ -28,13 +23,20 @@ public class RuleTests : Game
         Step();
         Assert.Contains(Cells, c => c.XGridPos % 2 == 1 && c.XGridPos <= 7 && c.IsOnFire);
         Assert.DoesNotContain(Cells, c => c.XGridPos >= 8 && c.IsOnFire);
+        // from the first cells of the rows, and from the last cell of the next row
+        Simulation.fireNeighborModifier = 100f;
+        int last = Initialize.gridSizeZ - 1;
+        SetFires(c => c.ZGridPos == 0 || (c.XGridPos == 10 && c.ZGridPos == last));
+        Step();
+        Assert.Contains(Cells, c => c.ZGridPos == 1 && c.IsOnFire);
+        Assert.Contains(Cells, c => c.XGridPos == 9 && c.ZGridPos >= last - 1 && c.IsOnFire);
     }
 
     [Fact]
     public void BurningCellLosesItsCaloriesAndGoesOutAtZero()
     {
         Run("click btnStartGame");
-        SetFires(c => true);
+        SetFires(c => c == Cells[0]);
         Cells[0].Calories = Simulation.calorieBurnRate;
         Step();
         Assert.True(Cells[0].IsOnFire);
@@ -56,14 +58,21 @@ public class RuleTests : Game
         Step();
         Assert.Equal(800f, Cells[burning].TemperatureObject);
         Assert.Equal(800f - (800f - air[burning]) / 2, Cells[burning].TemperatureAir, 3);
-        float around = new[] { -sizeZ, 0, sizeZ }.SelectMany(row => new[] { -1, 0, 1 }, (row, z) => air[calm + row + z]).Sum() / 9;
-        Assert.Equal(around, Cells[calm].TemperatureAir, 3);
+        float Around(int cell, int[] zOffsets) => new[] { -sizeZ, 0, sizeZ }.SelectMany(row => zOffsets, (row, z) => air[cell + row + z]).Average();
+        Assert.Equal(Around(calm, new[] { -1, 0, 1 }), Cells[calm].TemperatureAir, 3);
+        // the first and the last cell of a row average over the cells beside them
+        Assert.Equal(Around(8 * sizeZ, new[] { 0, 1 }), Cells[8 * sizeZ].TemperatureAir, 3);
+        Assert.Equal(Around(9 * sizeZ - 1, new[] { -1, 0 }), Cells[9 * sizeZ - 1].TemperatureAir, 3);
     }
 
     [Fact]
     public void TimeRunningOutEndsTheGame()
     {
-        Run("slide sldSimulationSpeed 10", "click btnStartGame", "wait 181.5");
+        Run("slide sldSimulationSpeed 10", "click btnStartGame");
+        // a fire that outlasts the time
+        Simulation.calorieBurnRate = 100;
+        SetFires(c => c == Cells[0]);
+        Run("wait 181.5");
         Assert.Equal("Tiden løb ud!", Text("gameOverText"));
         Assert.Equal(Simulation.score.ToString(), Text("gameOverScore"));
     }
@@ -84,6 +93,7 @@ public class RuleTests : Game
     public void OverlayColoursFollowEachModesReading()
     {
         Run("click btnStartGame", "key Alpha1");
+        SetFires(c => c == Cells[0]);
         Step();
         AssertColours(initialize => initialize.calorieColors, c => c.Calories / Initialize.maxCalories);
         Run("key Alpha2");

@@ -163,7 +163,7 @@ public class Player : MonoBehaviour
             }
 
             //Water throw
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(0) && startup.water > 0)
             {
                 startup.water--;
                 txtWaterVar.text = startup.water.ToString();
@@ -181,7 +181,10 @@ public class Player : MonoBehaviour
                         Debug.Log(getID);
                         Debug.Log("Water to throw: Distance: " + distance + " GameObjectName: " + hitObjectWater.name + " x: " + hitObjectWater.transform.position.x + " z: " + hitObjectWater.transform.position.z + " ID: " + getID + " isOnFire: " + gridCellList[getID].IsOnFire);
                         gridCellList[getID].IsOnFire = false;
-                        gridObjectList[getID].Obstacle.GetComponent<ParticleSystem>().Stop();
+                        if (gridObjectList[getID].Obstacle != null)
+                        {
+                            gridObjectList[getID].Obstacle.GetComponent<ParticleSystem>().Stop();
+                        }
                     }
                 }
             }

@@ -122,7 +122,7 @@ public class Simulation : MonoBehaviour
     {
         if (startup.isGameStarted == true)
         {
-            while (true)
+            while (!isGameOver)
             {
                 // wait a sec
                 yield return new WaitForSeconds(1);
@@ -151,7 +151,7 @@ public class Simulation : MonoBehaviour
     /// <returns></returns>
     IEnumerator Simulate()
     {
-        while (iteration < runIterations)
+        while (iteration < runIterations && !isGameOver)
         {
             yield return new WaitForSeconds(simulationSpeed);
 
@@ -189,7 +189,10 @@ public class Simulation : MonoBehaviour
                     }
 
                     // lauch the fire particle object
-                    gridObjectList[j].Obstacle.GetComponent<ParticleSystem>().Play(); 
+                    if (gridObjectList[j].Obstacle != null)
+                    {
+                        gridObjectList[j].Obstacle.GetComponent<ParticleSystem>().Play(); 
+                    }
 
                     // burn the tree cells calories
                     updatedCalories.Add(Mathf.Max(gridCellList_current[j].Calories - calorieBurnRate,0));
@@ -313,8 +316,8 @@ public class Simulation : MonoBehaviour
         // row x-1
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
-            // not first row and not first cell
-            if ((gridPositionX > 0) && (gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
+            // not first row and not before the first cell
+            if ((gridPositionX > 0) && (gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset - initialize.gridSizeZ].TemperatureAir;
@@ -325,7 +328,7 @@ public class Simulation : MonoBehaviour
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
             // first row, last row
-            if ((gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
+            if ((gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset].TemperatureAir;
@@ -335,8 +338,8 @@ public class Simulation : MonoBehaviour
         // row x+1
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
-            // not last row and not first cell
-            if ((gridPositionX < initialize.gridSizeX - 1) && (gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ - 1))
+            // not last row and not before the first cell
+            if ((gridPositionX < initialize.gridSizeX - 1) && (gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset + initialize.gridSizeZ].TemperatureAir;
@@ -366,8 +369,8 @@ public class Simulation : MonoBehaviour
         // row x-1
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
-            // not first row and not first cell
-            if ((gridPositionX > 0) && (gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
+            // not first row and not before the first cell
+            if ((gridPositionX > 0) && (gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset - initialize.gridSizeZ].TemperatureAir;
@@ -384,7 +387,7 @@ public class Simulation : MonoBehaviour
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
             // first row, last row
-            if ((gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
+            if ((gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset].TemperatureAir;
@@ -400,8 +403,8 @@ public class Simulation : MonoBehaviour
         // row x+1
         for (int zOffset = -1; zOffset < 2; zOffset++)
         {
-            // not last row and not first cell
-            if ((gridPositionX < initialize.gridSizeX - 1) && (gridPositionZ + zOffset > 0) && (gridPositionZ + zOffset < initialize.gridSizeZ - 1))
+            // not last row and not before the first cell
+            if ((gridPositionX < initialize.gridSizeX - 1) && (gridPositionZ + zOffset >= 0) && (gridPositionZ + zOffset < initialize.gridSizeZ))
             {
                 numberOfNeighbours++;
                 sumTemperatureAir += _gridCellList[ID + zOffset + initialize.gridSizeZ].TemperatureAir;

@@ -83,6 +83,7 @@ public class StartUp : MonoBehaviour
 
         isGameStarted = true;
         gameMode = 0;
+        water = 1000;
         fbSpeed = 3000f;
         lrSpeed = 1500f;
         simulationSpeed = (int)sldSimulationSpeed.value;
