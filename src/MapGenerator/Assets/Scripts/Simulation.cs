@@ -256,7 +256,7 @@ public class Simulation : MonoBehaviour
             }
 
             // update the map cells with the newly calculated values
-            UpdateGridCell2(gridCellList_current, updatedTemperatureAir ,updatedIsOnFire , updatedCalories);
+            UpdateGridCells(gridCellList_current, updatedTemperatureAir ,updatedIsOnFire , updatedCalories);
 
             // update map cell visuals (colors)
             for (int i = 0; i < gridCubeList.Count; i++)
@@ -439,7 +439,7 @@ public class Simulation : MonoBehaviour
         return isCellOnFire;
     }
 
-    private void UpdateGridCell2(List<GridCell> copyToList, List<float> updatedTemperatureAir, List<bool> updatedIsOnFire, List<int> updatedCalories)
+    private void UpdateGridCells(List<GridCell> copyToList, List<float> updatedTemperatureAir, List<bool> updatedIsOnFire, List<int> updatedCalories)
     {
         // copy the updated values into the grid cells
         for (int i = 0; i < copyToList.Count; i++)
