@@ -198,7 +198,7 @@ public class Initialize : MonoBehaviour
         Color[] heatColors = new Color[steps];
         for (int i = 1; i < steps + 1; i++) 
         {
-            float g = (float)i / (float)steps;
+            float g = (float)i / steps;
             heatColors[i - 1] = new Color(2f * g, 2f * (1 - g), 0f);
         }
         return heatColors;
@@ -209,7 +209,7 @@ public class Initialize : MonoBehaviour
         Color[] humidityColors = new Color[steps];
         for (int i = 1; i < steps + 1; i++)
         {
-            float g = (float)i / (float)steps;
+            float g = (float)i / steps;
             humidityColors[i-1] = new Color(g, g, 1f);
         }
         return humidityColors;

@@ -268,15 +268,15 @@ public class Simulation : MonoBehaviour
                     // color scheme for calories
                     case 0:
                         cubeRenderer.enabled = true;
-                        cubeRenderer.material.color = initialize.calorieColors[(int)((float)gridCellList_current[i].Calories / (float)initialize.maxCalories * initialize.calorieColors.Length)];
+                        cubeRenderer.material.color = initialize.calorieColors[(int)(gridCellList_current[i].Calories / initialize.maxCalories * initialize.calorieColors.Length)];
                         break;
 
                     // color scheme for temperature air
                     case 1:
-                        float heatAirPercentage = (float)gridCellList_current[i].TemperatureAir / (float)initialize.maxTemperatureAir;
+                        float heatAirPercentage = gridCellList_current[i].TemperatureAir / initialize.maxTemperatureAir;
 
                         cubeRenderer.enabled = true;
-                        cubeRenderer.material.color = initialize.heatColors[(int)(heatAirPercentage * (float)initialize.heatColors.Length)];
+                        cubeRenderer.material.color = initialize.heatColors[(int)(heatAirPercentage * initialize.heatColors.Length)];
                         break;
 
                      // hide state cubes
@@ -286,10 +286,10 @@ public class Simulation : MonoBehaviour
 
                     // color scheme for temperatur object
                     case 3:
-                        float heatObjectPercentage = (float)gridCellList_current[i].TemperatureObject / (float)initialize.maxTemperatureAir;
+                        float heatObjectPercentage = gridCellList_current[i].TemperatureObject / initialize.maxTemperatureAir;
 
                         cubeRenderer.enabled = true;
-                        cubeRenderer.material.color = initialize.heatColors[(int)(heatObjectPercentage * (float)initialize.heatColors.Length)];
+                        cubeRenderer.material.color = initialize.heatColors[(int)(heatObjectPercentage * initialize.heatColors.Length)];
                         break;
                 }
                    
