@@ -217,7 +217,7 @@ public class Initialize : MonoBehaviour
 
     private Color[] CreateCalorieColors(int steps) 
     {
-        Color[] calorieColors = new Color[11];
+        Color[] calorieColors = new Color[steps];
         calorieColors[10] = new Color(0f, 1f, 0f);
         calorieColors[9] = new Color(55f / 255f, 234f / 255f, 19f / 255f);
         calorieColors[8] = new Color(94f / 255f, 212f / 255f, 35f / 255f);
