@@ -135,8 +135,7 @@ public class Player : MonoBehaviour
             if (Input.GetKey(KeyCode.Escape))
             {
                 simulation.isGameOver = true;
-                var reason = 3;
-                gameOver.GameOverStart(reason, simulation.score);
+                gameOver.GameOverStart(3, simulation.score);
             }
 
             //Overview Mode

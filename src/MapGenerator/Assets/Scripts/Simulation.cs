@@ -455,9 +455,7 @@ public class Simulation : MonoBehaviour
     {
         string seconds = Convert.ToInt32(sec % 60).ToString("00");
         string minutes = (Math.Floor(sec / 60) % 60).ToString("00");
-        string hours = (Math.Floor(sec / 60 / 60)).ToString("00");
 
-        string timeString = minutes + ":" + seconds;
-        return timeString;
+        return minutes + ":" + seconds;
     }
 }
