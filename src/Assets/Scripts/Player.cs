@@ -190,20 +190,20 @@ public class Player : MonoBehaviour
 
             if (Input.GetKeyDown(KeyCode.Space))
             {
-                RaycastHit hit1;
+                RaycastHit hit;
                 Ray ray = new Ray(transform.position, transform.forward);
 
-                if (Physics.Raycast(ray, out hit1))
+                if (Physics.Raycast(ray, out hit))
                 {
-                    GameObject hitObject = hit1.collider.gameObject;
-                    float distance = Vector3.Distance(transform.position, hit1.transform.position);
+                    GameObject hitObject = hit.collider.gameObject;
+                    float distance = Vector3.Distance(transform.position, hit.transform.position);
                     var getID = ((int)(hitObject.transform.position.x / initialize.gridSizeModifier) * initialize.gridSizeZ) + (int)(hitObject.transform.position.z / initialize.gridSizeModifier);
                     Debug.Log("Distance: " + distance + " GameObjectName: " + hitObject.name + " x: " + hitObject.transform.position.x + " z: " + hitObject.transform.position.z + " ID: " + getID);
 
                     if (startup.gameMode == 0)
                     {
                         txtRayTempVar.text = gridCellList[getID].TemperatureAir + " / " + gridCellList[getID].TemperatureObject;
-                        txtRayGridVar.text = "(" + (int)(hit1.point.x - 0.5) + "," + (int)(hit1.point.z - 0.5) + ") ID: " + getID + " Dist: " + distance;
+                        txtRayGridVar.text = "(" + (int)(hit.point.x - 0.5) + "," + (int)(hit.point.z - 0.5) + ") ID: " + getID + " Dist: " + distance;
                     }
 
                     //Splat alphamaps
@@ -214,18 +214,18 @@ public class Player : MonoBehaviour
 
                     Debug.Log("Alphmap: W: " + td.alphamapWidth + " / H: " + td.alphamapHeight + " / Resolution: " + td.alphamapResolution);
 
-                    Debug.Log("Hit point:" + hit1.point);
+                    Debug.Log("Hit point:" + hit.point);
                     float factor = (td.alphamapResolution - 1) / td.size[0];
                     Debug.Log("factor: " + factor);
 
 
-                    for (int y01 = 0; y01 < 10; y01++)
+                    for (int yOffset = 0; yOffset < 10; yOffset++)
                     {
-                        for (int x01 = 0; x01 < 10; x01++)
+                        for (int xOffset = 0; xOffset < 10; xOffset++)
                         {
-                            splat_map[y01 + 50 + (int)(hit1.point.z * factor), x01 + 50 + (int)(hit1.point.x * factor), 0] = 0;
-                            splat_map[y01 + 50 + (int)(hit1.point.z * factor), x01 + 50 + (int)(hit1.point.x * factor), 1] = 0;
-                            splat_map[y01 + 50 + (int)(hit1.point.z * factor), x01 + 50 + (int)(hit1.point.x * factor), 2] = 3;
+                            splat_map[yOffset + 50 + (int)(hit.point.z * factor), xOffset + 50 + (int)(hit.point.x * factor), 0] = 0;
+                            splat_map[yOffset + 50 + (int)(hit.point.z * factor), xOffset + 50 + (int)(hit.point.x * factor), 1] = 0;
+                            splat_map[yOffset + 50 + (int)(hit.point.z * factor), xOffset + 50 + (int)(hit.point.x * factor), 2] = 3;
                         }
                     }
 
