@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// one test a job of ../shared/jobs.md
+// one test for each thing the game does, from the menu through play to the game over
 public class JobTests : Game
 {
     [Fact]

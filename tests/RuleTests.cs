@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// the rules the jobs rest on: the map file, the fire, the game-over reasons and the overlay colours
+// the rules the game rests on: the map file, the fire, the game-over reasons and the overlay colours
 public class RuleTests : Game
 {
     [Fact]
